@@ -1,0 +1,106 @@
+using BradeZo.Windows;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace BradeZo{
+    
+    public partial class EditApplication: Window{
+        /// <summary>
+        /// Always the item whose Edit button opened this window; btnAdd_Click reads its
+        /// originalForm and ImgI, so a null here fails on Save.
+        /// </summary>
+        MySoftwareItem originalForm = null;
+        /// <summary>
+        /// Name the entry had before editing; copied to the main window's originalName so the entry
+        /// can still be matched after the name is changed.
+        /// </summary>
+        public string orName = "";
+        string acName;
+        public EditApplication(MySoftwareItem incomingForm)
+        {
+            this.originalForm = incomingForm;
+            this.InitializeComponent();
+        }
+
+        public string AcName
+        {
+            get { return acName; }
+            set { acName = value; }
+        }
+
+        /// <summary>
+        /// Each check shows its own message and stops at the first empty field, in the order name,
+        /// info, link, homepage, version. The window closes after any outcome, so a failed check
+        /// discards the user's input.
+        /// </summary>
+        private void btnAdd_Click(object sender, RoutedEventArgs e)
+        {
+            if (txtName.Text.Length > 0)
+            {
+                if (txtInfo.Text.Length > 0)
+                {
+                    if (txtDownload.Text.Length > 0)
+                    {
+                        // Ordinal, case-sensitive suffix test: "setup.exe" passes, "SETUP.EXE" and
+                        // a link with a query string after ".exe" do not.
+                        if (txtDownload.Text.EndsWith(".msi") || txtDownload.Text.EndsWith(".exe"))
+                        {
+                            if (txtHomepage.Text.Length > 0)
+                            {
+                                if (txtVersion.Text.Length > 0)
+                                {
+                                    // A fresh item carries the edited values; the displayed item
+                                    // stays unchanged until the main window reloads the list.
+                                    MySoftwareItem incomingForm = new MySoftwareItem(originalForm.originalForm);
+                                    incomingForm.ProgramName =txtName.Text;
+                                    incomingForm.Info = txtInfo.Text;
+                                    incomingForm.DownloadLink = txtDownload.Text;
+                                    incomingForm.Homepage = txtHomepage.Text;
+                                    incomingForm.Version = txtVersion.Text;
+                                    // The edit form has no icon field, so the existing icon path
+                                    // is kept.
+                                    incomingForm.ImgI = originalForm.ImgI;
+                                    // Must be set before updateData, which receives only the new
+                                    // values.
+                                    originalForm.originalForm.originalName = orName;
+                                    originalForm.originalForm.updateData(incomingForm);
+                                }
+                                else
+                                {
+                                    System.Windows.MessageBox.Show("Enter program version.", "Error", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                                }
+                            }
+                            else
+                            {
+                                System.Windows.MessageBox.Show("Enter program website(homepage).", "Error", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                            }
+                        }
+                        else
+                        {
+                            System.Windows.MessageBox.Show("Download link must ends with .exe or .msi", "Error", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                        }
+                    }
+                    else
+                    {
+                        System.Windows.MessageBox.Show("Enter program download link(direct).", "Error", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    }
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show("Enter program description(info).", "Error", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                }
+            }
+            else
+            {
+                System.Windows.MessageBox.Show("Enter program name.", "Error", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            }
+            this.Close();
+        }
+
+        private void btnCancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+    }
+}
