@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
-using BradeZo.Downloader;
+using BradeZo.Updater;
 using System.Diagnostics;
 using System.Windows.Threading;
 
