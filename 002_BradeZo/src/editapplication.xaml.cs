@@ -30,8 +30,7 @@ namespace BradeZo{
 
         /// <summary>
         /// Each check shows its own message and stops at the first empty field, in the order name,
-        /// info, link, homepage, version. The window closes after any outcome, so a failed check
-        /// discards the user's input.
+        /// info, link, homepage, version.
         /// </summary>
         private void btnAdd_Click(object sender, RoutedEventArgs e)
         {
@@ -64,6 +63,7 @@ namespace BradeZo{
                                     // values.
                                     originalForm.originalForm.originalName = orName;
                                     originalForm.originalForm.updateData(incomingForm);
+                                    this.Close();
                                 }
                                 else
                                 {
@@ -94,7 +94,6 @@ namespace BradeZo{
             {
                 System.Windows.MessageBox.Show("Enter program name.", "Error", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
-            this.Close();
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)

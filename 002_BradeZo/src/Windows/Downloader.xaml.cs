@@ -201,8 +201,8 @@ namespace BradeZo.Windows
 
         void installProcess_Exited(object sender, EventArgs e)
         {
-            if (installProcess == null) {
-                OnFinishedInstalling();                
+            if (installProcess != null) {
+                Dispatcher.BeginInvoke((Action)OnFinishedInstalling);
             }
         }
         
