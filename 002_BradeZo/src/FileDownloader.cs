@@ -206,10 +206,10 @@ namespace BradeZo.Updater
                     using (Stream input = response.GetResponseStream())
                     {
                         CurrentFileSize = Math.Max(0, response.ContentLength);
-                        unfinishedFile = Path.Combine(LocalDirectory, file.Name);
                         Raise(FileDownloadStarted);
-                        using (FileStream output = new FileStream(unfinishedFile, FileMode.Create))
+                        using (FileStream output = new FileStream(Path.Combine(LocalDirectory, file.Name), FileMode.Create))
                         {
+                            unfinishedFile = output.Name;
                             Copy(input, output);
                         }
                     }
