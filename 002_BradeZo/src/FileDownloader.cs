@@ -234,7 +234,6 @@ namespace BradeZo.Updater
                     savedFiles.ForEach(File.Delete);
             }
             IsBusy = false;
-            paused = false;
             Raise(StateChanged);
             Raise(completed ? Completed : Canceled);
         }

@@ -29,7 +29,7 @@ public class FileDownloaderTests : IDisposable
         root = "http://127.0.0.1:" + port + "/";
         listener.Prefixes.Add(root);
         listener.Start();
-        new Thread(Serve) { IsBackground = true }.Start();
+        new Thread(Listen) { IsBackground = true }.Start();
     }
 
     public void Dispose()
@@ -41,7 +41,7 @@ public class FileDownloaderTests : IDisposable
     }
 
     // Files whose path starts with /slow/ send their first half, then wait for releaseSlow.
-    void Serve()
+    void Listen()
     {
         while (listener.IsListening)
         {
