@@ -20,8 +20,8 @@ namespace SydaLin
     public partial class MainWindow : Window
     {
         private string myVersion = "1.7.0.0";
-        private string xmlLinkVer = "http://updates.example/app/xmls/version.xml";
-        private string xmlLinkFiles = "http://updates.example/app/xmls/files.xml";
+        private string xmlLinkVer = "https://updates.example/app/xmls/version.xml";
+        private string xmlLinkFiles = "https://updates.example/app/xmls/files.xml";
         private string currentVersion;
         private FileDownloader downloader = new FileDownloader(true);
 
@@ -120,7 +120,7 @@ namespace SydaLin
                 string link1 = linkRdr.GetElementsByTagName("link")[0].InnerText;
                 string fileName1 = linkRdr.GetElementsByTagName("fileName")[0].InnerText;
                 string ID = linkRdr.Attributes["id"].InnerText;
-                if (!IsInsideFolder(path11 + "\\Temp", fileName1) || !IsInsideFolder(path11, fileName1))
+                if (!link1.StartsWith("https://", StringComparison.OrdinalIgnoreCase) || !IsInsideFolder(path11 + "\\Temp", fileName1) || !IsInsideFolder(path11, fileName1))
                 {
                     continue;
                 }
@@ -296,8 +296,15 @@ namespace SydaLin
 
                 if (myVersion != currentVersion)
                 {
-                    DoWork();
-                   
+                    try
+                    {
+                        DoWork();
+                    }
+                    catch (WebException)
+                    {
+                        MessageBox.Show("Can't reach the update server!", "No update server", MessageBoxButton.OK, MessageBoxImage.Information);
+                        System.Windows.Application.Current.Shutdown();
+                    }
                 }
             }
             else
