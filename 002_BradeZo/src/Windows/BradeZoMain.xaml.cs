@@ -24,7 +24,7 @@ namespace BradeZo.Windows
         private List<ApplicationItem> apps = new List<ApplicationItem>();
         private List<ApplicationItem> apps2 = new List<ApplicationItem>();
 
-        private string link = "http://software.example/catalog/xmls/apps.xml";
+        private string link = "https://software.example/catalog/xmls/apps.xml";
         public string Link
         {
             get { return link; }
@@ -197,9 +197,16 @@ namespace BradeZo.Windows
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            CheckIfThereIsNewXml();
+            try
+            {
+                CheckIfThereIsNewXml();
 
-            LoadXML();
+                LoadXML();
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("Error loading the application list.");
+            }
 
             System.Reflection.Assembly executingAssembly = System.Reflection.Assembly.GetExecutingAssembly();
             String folderPath = System.IO.Path.GetDirectoryName(executingAssembly.CodeBase);
@@ -213,7 +220,7 @@ namespace BradeZo.Windows
                             new XElement("app",
                                 new XElement("name", "BradeZo"),
                                 new XElement("info", "One click download the application you want to install, BradeZo in its list contains more then 160 applications.All applications are freeware or open source, and you are free to download them."),
-                                new XElement("download", @"http://software.example/catalog/v7/App17Setup.msi"),
+                                new XElement("download", @"https://software.example/catalog/v7/App17Setup.msi"),
                                 new XElement("homepage", "http://blog.software.example/catalog/"),
                                 new XElement("version", "1.7"),
                                 new XElement("icon", "http://avatars.example/avatars/000/547/789/normal.png")
@@ -237,8 +244,9 @@ namespace BradeZo.Windows
             Uri folderUri = new Uri(folderPath);
             String existFolderPath = folderUri.LocalPath;
             WebClient wc = new WebClient();
-            wc.OpenRead(link);
+            Stream catalogStream = wc.OpenRead(link);
             long bytes = Convert.ToInt64(wc.ResponseHeaders["Content-Length"]);
+            catalogStream.Close();
 
             if (File.Exists(existFolderPath + @"\apps.xml"))
             {
@@ -247,19 +255,19 @@ namespace BradeZo.Windows
 
                 if (BradeZo.Properties.Settings.Default.xmlBytes != bytes)
                 {
-                    Uri uir = new Uri("http://www.software.example/catalog/xmls/apps.xml");
-                    wc.DownloadFile(uir, "apps.xml");
-                    mxlPath = "apps.xml";
+                    Uri uir = new Uri("https://www.software.example/catalog/xmls/apps.xml");
+                    wc.DownloadFile(uir, existFolderPath + @"\apps.xml");
+                    mxlPath = existFolderPath + @"\apps.xml";
                 }
                 else
-                    mxlPath = (@"apps.xml");
+                    mxlPath = (existFolderPath + @"\apps.xml");
             }
 
             else
             {
-                Uri uir = new Uri("http://www.software.example/catalog/xmls/apps.xml");
-                wc.DownloadFile(uir, "apps.xml");
-                mxlPath = "apps.xml";
+                Uri uir = new Uri("https://www.software.example/catalog/xmls/apps.xml");
+                wc.DownloadFile(uir, existFolderPath + @"\apps.xml");
+                mxlPath = existFolderPath + @"\apps.xml";
             }
 
         }
@@ -268,11 +276,15 @@ namespace BradeZo.Windows
         {
            try
         {
+            System.Reflection.Assembly executingAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+            String folderPath = System.IO.Path.GetDirectoryName(executingAssembly.CodeBase);
+            Uri folderUri = new Uri(folderPath);
+            String existFolderPath = folderUri.LocalPath;
             listMy.Clear();
-            if (File.Exists(@"mysof.xml") == true)
+            if (File.Exists(existFolderPath + @"\mysof.xml") == true)
             {
                 XmlDocument xDoc = new XmlDocument();
-                xDoc.Load(@"mysof.xml");
+                xDoc.Load(existFolderPath + @"\mysof.xml");
 
                 XmlNodeList PNodes = xDoc.GetElementsByTagName("app");
                 foreach (XmlNode PNode in PNodes)
@@ -329,7 +341,7 @@ namespace BradeZo.Windows
             
             XElement rootElement;
 
-            rootElement = XElement.Load("mysof.xml");
+            rootElement = XElement.Load(existFolderPath + @"\mysof.xml");
             XElement appElement = new XElement("app", new XElement("name", m.ProgramName), new XElement("info", m.Info), new XElement("download", m.DownloadLink),new XElement("homepage", m.Homepage), new XElement("version", m.Version), new XElement("icon",m.ImgI));
            
 

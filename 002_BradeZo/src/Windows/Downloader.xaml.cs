@@ -218,6 +218,7 @@ namespace BradeZo.Windows
                     Properties.Settings.Default["downloadFolder"] = fbd.SelectedPath;
                     BradeZo.Properties.Settings.Default.Save();
                 }
+                fbd.Dispose();
             }
 
             downloader2.LocalDirectory = Properties.Settings.Default["downloadFolder"].ToString();

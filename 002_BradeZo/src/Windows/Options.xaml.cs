@@ -24,7 +24,9 @@ namespace BradeZo.Windows
 
             if (result == System.Windows.Forms.DialogResult.OK) {
                 Properties.Settings.Default["downloadFolder"] = fbd.SelectedPath;
+                txtFolder.Text = fbd.SelectedPath;
             }
+            fbd.Dispose();
         }
 
         private void Button_Click_1(object sender, System.Windows.RoutedEventArgs e)
