@@ -25,7 +25,7 @@ namespace SydaLin
         private string currentVersion;
         private FileDownloader downloader = new FileDownloader(true);
 
-        List<FileForUpdate> fileM = new List<FileForUpdate>();
+        List<FileForUpdate> filesForUpdate = new List<FileForUpdate>();
 
         public MainWindow()
         {
@@ -34,11 +34,11 @@ namespace SydaLin
 
             // Get this assembly info.
             Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
-            string path1 = System.IO.Path.GetDirectoryName(asm.CodeBase);
-            Uri uri = new Uri(path1);
-            string path11 = uri.LocalPath;
+            string codeBaseFolder = System.IO.Path.GetDirectoryName(asm.CodeBase);
+            Uri uri = new Uri(codeBaseFolder);
+            string appFolder = uri.LocalPath;
 
-            // Attach to evens of the FileDownloader
+            // Attach to events of the FileDownloader
             downloader.StateChanged += new EventHandler(downloader_StateChanged);
             downloader.CalculatingFileSize += new FileDownloader.CalculatingFileSizeEventHandler(downloader_CalculationFileSize);
             downloader.ProgressChanged += new EventHandler(downloader_ProgressChanged);
@@ -48,7 +48,7 @@ namespace SydaLin
             downloader.CancelRequested += new EventHandler(downloader_CancelRequested);
             downloader.DeletingFilesAfterCancel += new EventHandler(downloader_DeletingFilesAfterCancel);
             downloader.Canceled += new EventHandler(downloader_Canceled);
-            downloader.LocalDirectory = path11+"\\Temp";
+            downloader.LocalDirectory = appFolder+"\\Temp";
         }
 
 
@@ -77,15 +77,15 @@ namespace SydaLin
                         if (myVersion != currentVersion)
                         {
                           
-                            addLInks();
+                            AddLinks();
                         }
                         else
                         {
-                            ProcessStartInfo si1 = new ProcessStartInfo("BradeZo.exe");
-                            si1.Arguments += "b89687OK";                           
-                            Process pr = new Process();
-                            pr.StartInfo = si1;
-                            pr.Start();
+                            ProcessStartInfo startInfo = new ProcessStartInfo("BradeZo.exe");
+                            startInfo.Arguments += "b89687OK";                           
+                            Process process = new Process();
+                            process.StartInfo = startInfo;
+                            process.Start();
                            
                             System.Windows.Application.Current.Shutdown();
                         }
@@ -99,12 +99,12 @@ namespace SydaLin
            
 
         }
-        private void addLInks()
+        private void AddLinks()
         {
             Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
-            string path1 = System.IO.Path.GetDirectoryName(asm.CodeBase);
-            Uri uri = new Uri(path1);
-            string path11 = uri.LocalPath;
+            string codeBaseFolder = System.IO.Path.GetDirectoryName(asm.CodeBase);
+            Uri uri = new Uri(codeBaseFolder);
+            string appFolder = uri.LocalPath;
 
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.XmlResolver = null;
@@ -114,25 +114,25 @@ namespace SydaLin
 
             foreach (XmlNode node in nodes)
             {
-                FileForUpdate ffm = new FileForUpdate();
-                XmlElement linkRdr = (XmlElement)node;
-                string title1 = linkRdr.GetElementsByTagName("name")[0].InnerText;
-                string link1 = linkRdr.GetElementsByTagName("link")[0].InnerText;
-                string fileName1 = linkRdr.GetElementsByTagName("fileName")[0].InnerText;
-                string ID = linkRdr.Attributes["id"].InnerText;
-                if (!link1.StartsWith("https://", StringComparison.OrdinalIgnoreCase) || !IsInsideFolder(path11 + "\\Temp", fileName1) || !IsInsideFolder(path11, fileName1))
+                FileForUpdate fileForUpdate = new FileForUpdate();
+                XmlElement fileElement = (XmlElement)node;
+                string title = fileElement.GetElementsByTagName("name")[0].InnerText;
+                string link = fileElement.GetElementsByTagName("link")[0].InnerText;
+                string fileName = fileElement.GetElementsByTagName("fileName")[0].InnerText;
+                string id = fileElement.Attributes["id"].InnerText;
+                if (!link.StartsWith("https://", StringComparison.OrdinalIgnoreCase) || !IsInsideFolder(appFolder + "\\Temp", fileName) || !IsInsideFolder(appFolder, fileName))
                 {
                     continue;
                 }
-                ffm.FilePath = path11 + "\\Temp\\" + fileName1;
-                ffm.ID = ID;
+                fileForUpdate.FilePath = appFolder + "\\Temp\\" + fileName;
+                fileForUpdate.ID = id;
            
 
-                ffm.Filename1 = fileName1;
-                fileM.Add(ffm);
+                fileForUpdate.FileName = fileName;
+                filesForUpdate.Add(fileForUpdate);
 
 
-                downloader.Files.Add(new FileDownloader.FileInfo(link1));
+                downloader.Files.Add(new FileDownloader.FileInfo(link));
 
 
             }
@@ -211,33 +211,30 @@ namespace SydaLin
         private void MoveReplaceAndDeleteFiles()
         {
             Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
-            string path1 = System.IO.Path.GetDirectoryName(asm.CodeBase);
-            Uri uri = new Uri(path1);
-            string path11 = uri.LocalPath;
+            string codeBaseFolder = System.IO.Path.GetDirectoryName(asm.CodeBase);
+            Uri uri = new Uri(codeBaseFolder);
+            string appFolder = uri.LocalPath;
             
             //MoveReplaceAndDelete Files
-            for (int i = 0; i < fileM.Count; i++)
+            for (int i = 0; i < filesForUpdate.Count; i++)
             {
-                txtStatus.Text = "Copying " + fileM[i].Filename1 + "...";
-                if (fileM[i].ID == "MAIN")
+                txtStatus.Text = "Copying " + filesForUpdate[i].FileName + "...";
+                if (filesForUpdate[i].ID == "MAIN")
                 {
-                    string fileName = fileM[i].Filename1;
-                    string sourcePath = fileM[i].FilePath;
-                    string targetPath = path11;
-                    string sourceFile = fileM[i].FilePath;
-                    string destFile = System.IO.Path.Combine(targetPath, fileName);
+                    string fileName = filesForUpdate[i].FileName;
+                    string sourceFile = filesForUpdate[i].FilePath;
+                    string destFile = System.IO.Path.Combine(appFolder, fileName);
 
                     System.IO.File.Copy(sourceFile, destFile, true);
-                    FileInfo fi = new FileInfo(fileM[i].FilePath);
-                    fi.Delete();
+                    File.Delete(sourceFile);
                 }
             }
 
-            ProcessStartInfo si1 = new ProcessStartInfo("BradeZo.exe");
-            si1.Arguments += "b89687OK";
-            Process pr = new Process();
-            pr.StartInfo = si1;
-            pr.Start();
+            ProcessStartInfo startInfo = new ProcessStartInfo("BradeZo.exe");
+            startInfo.Arguments += "b89687OK";
+            Process process = new Process();
+            process.StartInfo = startInfo;
+            process.Start();
             System.Windows.Application.Current.Shutdown();
         }
 
@@ -276,12 +273,10 @@ namespace SydaLin
             {
                 Resp = WebReq.GetResponse();
                 Resp.Close();
-                WebReq = null;
                 return true;
             }
             catch
             {
-                WebReq = null;
                 return false;
             }
         } //End of Function
@@ -289,8 +284,7 @@ namespace SydaLin
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            bool conn = IsConnectedToInternet();
-            if (conn == true)
+            if (IsConnectedToInternet())
             {
              
 
@@ -321,7 +315,7 @@ namespace SydaLin
     {
         private string _ID;
         private string _filePath;
-        private string Filename;
+        private string _fileName;
 
         public string ID
         {
@@ -335,10 +329,10 @@ namespace SydaLin
             set { _filePath = value; }
         }
 
-        public string Filename1
+        public string FileName
         {
-            get { return Filename; }
-            set { Filename = value; }
+            get { return _fileName; }
+            set { _fileName = value; }
         }
     }
 }
