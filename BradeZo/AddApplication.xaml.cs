@@ -63,7 +63,7 @@ namespace BradeZo
                                     NewApp.DownloadLink = txtDownload.Text;
                                     NewApp.Homepage = txtHomepage.Text;
                                     NewApp.Version = txtVersion.Text;
-                                    NewApp.ImgI = local + "\\Images\\def.png";
+                                    NewApp.Icon = local + "\\Images\\def.png";
                                     originalForm.addItem(NewApp);
                                     this.Close();
                                 }

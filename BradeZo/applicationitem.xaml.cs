@@ -64,10 +64,9 @@ namespace BradeZo{
             set { category = value; }
         }
         /// <summary>
-        /// Named Name1 because UserControl already has a Name property used by WPF; reusing that
-        /// name would hide it.
+        /// Not Name, which UserControl already has and WPF uses; reusing that name would hide it.
         /// </summary>
-        public string Name1
+        public string ProgramName
         {
             get { return name; }
             set { name = value; }
@@ -149,7 +148,7 @@ namespace BradeZo{
 
         public void RePopulate()
         {
-            prgCon.Header = this.Name1;
+            prgCon.Header = this.ProgramName;
             txtInfo.Text = this.Info;
             txtVersion.Text = this.Version;
         }
@@ -192,8 +191,8 @@ namespace BradeZo{
 
             x.Down32 = this.DownloadLink32;
             x.Down64 = this.DownloadLink64;
-            x.Filename64 = this.FileName64;
-            x.Filenarme32 = this.FileName32;
+            x.FileName64 = this.FileName64;
+            x.FileName32 = this.FileName32;
             x.DownloadLinkXP = this.DownloadLinkXP;
 
             x.DownloadLink7 = this.DownloadLink7;
@@ -214,8 +213,7 @@ namespace BradeZo{
 
         private void hp_Click(object sender, RoutedEventArgs e)
         {
-            // Homepage is already a string; ToString adds nothing except throwing if it is null.
-            OpenHomepage(this.Homepage.ToString());
+            OpenHomepage(this.Homepage);
         }
 
         private static void OpenHomepage(string homepage)

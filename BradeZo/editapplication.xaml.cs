@@ -7,18 +7,18 @@ namespace BradeZo{
     public partial class EditApplication: Window{
         /// <summary>
         /// Always the item whose Edit button opened this window; btnAdd_Click reads its
-        /// originalForm and ImgI, so a null here fails on Save.
+        /// originalForm and Icon, so a null here fails on Save.
         /// </summary>
-        MySoftwareItem originalForm = null;
+        MySoftwareItem item = null;
         /// <summary>
         /// Name the entry had before editing; copied to the main window's originalName so the entry
         /// can still be matched after the name is changed.
         /// </summary>
-        public string orName = "";
+        public string originalName = "";
         string acName;
-        public EditApplication(MySoftwareItem incomingForm)
+        public EditApplication(MySoftwareItem incomingItem)
         {
-            this.originalForm = incomingForm;
+            this.item = incomingItem;
             this.InitializeComponent();
         }
 
@@ -50,19 +50,19 @@ namespace BradeZo{
                                 {
                                     // A fresh item carries the edited values; the displayed item
                                     // stays unchanged until the main window reloads the list.
-                                    MySoftwareItem incomingForm = new MySoftwareItem(originalForm.originalForm);
-                                    incomingForm.ProgramName =txtName.Text;
-                                    incomingForm.Info = txtInfo.Text;
-                                    incomingForm.DownloadLink = txtDownload.Text;
-                                    incomingForm.Homepage = txtHomepage.Text;
-                                    incomingForm.Version = txtVersion.Text;
+                                    MySoftwareItem updatedItem = new MySoftwareItem(item.originalForm);
+                                    updatedItem.ProgramName =txtName.Text;
+                                    updatedItem.Info = txtInfo.Text;
+                                    updatedItem.DownloadLink = txtDownload.Text;
+                                    updatedItem.Homepage = txtHomepage.Text;
+                                    updatedItem.Version = txtVersion.Text;
                                     // The edit form has no icon field, so the existing icon path
                                     // is kept.
-                                    incomingForm.ImgI = originalForm.ImgI;
+                                    updatedItem.Icon = item.Icon;
                                     // Must be set before updateData, which receives only the new
                                     // values.
-                                    originalForm.originalForm.originalName = orName;
-                                    originalForm.originalForm.updateData(incomingForm);
+                                    item.originalForm.originalName = originalName;
+                                    item.originalForm.updateData(updatedItem);
                                     this.Close();
                                 }
                                 else

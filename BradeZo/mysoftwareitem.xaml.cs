@@ -18,7 +18,7 @@ namespace BradeZo{
         /// UserControl_Loaded, so changing a property later does not update the control.
         /// </summary>
         private string programName;
-        private string imgI;
+        private string icon;
         private string info;
         private string downloadLink;
         private string homepage;
@@ -30,10 +30,10 @@ namespace BradeZo{
             set { programName = value; }
         }
 
-        public string ImgI
+        public string Icon
         {
-            get { return imgI; }
-            set { imgI = value; }
+            get { return icon; }
+            set { icon = value; }
         }
 
         public string Info
@@ -79,11 +79,11 @@ namespace BradeZo{
             string path = u.LocalPath;
 
             mysofPrg.Header = ProgramName;
-                // An empty, null or malformed ImgI makes new Uri throw, and the default image is
+                // An empty, null or malformed Icon makes new Uri throw, and the default image is
                 // used instead.
                 try
                 {
-                    imgIcon.Source = new BitmapImage(new Uri(ImgI));
+                    imgIcon.Source = new BitmapImage(new Uri(Icon));
                 }
                 catch (Exception)
                 {
@@ -136,7 +136,7 @@ namespace BradeZo{
             ea.txtDownload.Text = this.DownloadLink;
             ea.txtHomepage.Text = this.Homepage;
             ea.txtVersion.Text = this.Version;
-            ea.orName = this.ProgramName;
+            ea.originalName = this.ProgramName;
             ea.ShowDialog();
             this.originalForm.myGrid.Children.Clear();
             this.originalForm.LoadMySoftware();
@@ -155,7 +155,7 @@ namespace BradeZo{
             Nullable<bool> result = fd.ShowDialog();
 
             // ShowDialog returns null or false when the dialog is cancelled; only true continues.
-            if (result == true && result != null)
+            if (result == true)
             {
                 // The counter is saved before the copy so each chosen icon gets a distinct file
                 // name even after a restart.
@@ -171,18 +171,18 @@ namespace BradeZo{
                 string dest = path + @"\Images\" + this.ProgramName + this.Version + Properties.Settings.Default.counter + "." + spl[spl.Length - 1];
                 // File.Copy without overwrite throws if dest already exists.
                 File.Copy(filename, dest);
-                this.ImgI = dest;
+                this.Icon = dest;
                 // Name is unchanged here, but updateData finds the entry through originalName, so
                 // it must be set first.
                 this.originalForm.originalName = this.ProgramName;
-                MySoftwareItem incomingForm = new MySoftwareItem(this.originalForm);
-                incomingForm.ProgramName = this.ProgramName;
-                incomingForm.Info = this.Info;
-                incomingForm.DownloadLink = this.DownloadLink;
-                incomingForm.Version = this.Version;
-                incomingForm.Homepage = this.Homepage;
-                incomingForm.ImgI = this.ImgI;
-                this.originalForm.updateData(incomingForm);
+                MySoftwareItem updatedItem = new MySoftwareItem(this.originalForm);
+                updatedItem.ProgramName = this.ProgramName;
+                updatedItem.Info = this.Info;
+                updatedItem.DownloadLink = this.DownloadLink;
+                updatedItem.Version = this.Version;
+                updatedItem.Homepage = this.Homepage;
+                updatedItem.Icon = this.Icon;
+                this.originalForm.updateData(updatedItem);
                
 
             }

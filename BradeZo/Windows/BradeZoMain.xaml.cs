@@ -19,10 +19,9 @@ namespace BradeZo.Windows
     /// </summary>
     public partial class BradeZoMain : Window
     {
-        private BackgroundWorker loadXml = new BackgroundWorker();
+        private BackgroundWorker populateAppsWorker = new BackgroundWorker();
 
         private List<ApplicationItem> apps = new List<ApplicationItem>();
-        private List<ApplicationItem> apps2 = new List<ApplicationItem>();
 
         private string link = "https://software.example/catalog/xmls/apps.xml";
         public string Link
@@ -31,19 +30,19 @@ namespace BradeZo.Windows
             set { link = value; }
         }
 
-        string mxlPath = "apps.xml";
+        string xmlPath = "apps.xml";
         public List<MySoftwareItem> listMy = new List<MySoftwareItem>();
 
         public String originalName = "";
             public BradeZoMain()
         {
             InitializeComponent();
-            loadXml.DoWork += new DoWorkEventHandler(loadXml_DoWork);
-            loadXml.RunWorkerCompleted += new RunWorkerCompletedEventHandler(loadXml_RunWorkerCompleted);
+            populateAppsWorker.DoWork += new DoWorkEventHandler(populateAppsWorker_DoWork);
+            populateAppsWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(populateAppsWorker_RunWorkerCompleted);
 
         }
 
-        void loadXml_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        void populateAppsWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
         }
 
@@ -51,68 +50,68 @@ namespace BradeZo.Windows
         private void PopulateApps()
         {
 
-            for (int i = 0; i < apps2.Count; i++)
+            for (int i = 0; i < apps.Count; i++)
             {
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new System.Windows.Threading.DispatcherOperationCallback(delegate
                 {
-                    apps2[i].Margin = new Thickness(apps2[i].Margin.Left + 10, apps2[i].Margin.Top + 10, apps2[i].Margin.Right, apps2[i].Margin.Bottom);
-                    switch (apps2[i].Category)
+                    apps[i].Margin = new Thickness(apps[i].Margin.Left + 10, apps[i].Margin.Top + 10, apps[i].Margin.Right, apps[i].Margin.Bottom);
+                    switch (apps[i].Category)
                     {
                         case "Archivers":
-                            archiverGrid.Children.Add(apps2[i]);
+                            archiverGrid.Children.Add(apps[i]);
                             break;
                         case "Audio":
-                            audioGrid.Children.Add(apps2[i]);
+                            audioGrid.Children.Add(apps[i]);
                             break;
                         case "Video":
-                            videoGrid.Children.Add(apps2[i]);
+                            videoGrid.Children.Add(apps[i]);
 
                             break;
                         case "Chat":
-                            chatGrid.Children.Add(apps2[i]);
+                            chatGrid.Children.Add(apps[i]);
 
                             break;
                         case "Internet":
-                            internetGrid.Children.Add(apps2[i]);
+                            internetGrid.Children.Add(apps[i]);
 
                             break;
                         case "CD Burners":
-                            cdGrid.Children.Add(apps2[i]);
+                            cdGrid.Children.Add(apps[i]);
 
                             break;
                         case "File Sharing":
-                            fileGrid.Children.Add(apps2[i]);
+                            fileGrid.Children.Add(apps[i]);
 
 
                             break;
                         case "Graphic":
-                            graphicGrid.Children.Add(apps2[i]);
+                            graphicGrid.Children.Add(apps[i]);
 
 
                             break;
                         case "Text editors":
-                            textGrid.Children.Add(apps2[i]);
+                            textGrid.Children.Add(apps[i]);
 
 
                             break;
                         case "Office":
-                            officeGrid.Children.Add(apps2[i]);
+                            officeGrid.Children.Add(apps[i]);
 
                             break;
                         case "Security":
-                            securityGrid.Children.Add(apps2[i]);
+                            securityGrid.Children.Add(apps[i]);
 
                             break;
                         case "Utillities":
-                            utilitiesGrid.Children.Add(apps2[i]);
+                            utilitiesGrid.Children.Add(apps[i]);
 
                             break;
                         case "Developers tools":
-                            devGrid.Children.Add(apps2[i]);
+                            devGrid.Children.Add(apps[i]);
 
                             break;
                         case "Runtimes":
-                            runGrid.Children.Add(apps2[i]);
+                            runGrid.Children.Add(apps[i]);
 
                             break;
 
@@ -128,66 +127,51 @@ namespace BradeZo.Windows
         private void LoadXML()
         {
             XmlDocument xDoc = new XmlDocument();
-            xDoc.Load(mxlPath);
+            xDoc.Load(xmlPath);
 
-            XmlNodeList PNodes = xDoc.GetElementsByTagName("app");
-            foreach (XmlNode PNode in PNodes)
+            XmlNodeList appNodes = xDoc.GetElementsByTagName("app");
+            foreach (XmlNode appNode in appNodes)
 
             {
                 ApplicationItem item = new ApplicationItem();
-                XmlElement PElement = (XmlElement)PNode;
+                XmlElement appElement = (XmlElement)appNode;
 
-                string aName = PElement.GetElementsByTagName("name")[0].InnerText;
-                item.Name1 = aName;
+                item.ProgramName = appElement.GetElementsByTagName("name")[0].InnerText;
 
-                string aCategory = PElement.GetElementsByTagName("cat")[0].InnerText;
-                item.Category = aCategory;
+                item.Category = appElement.GetElementsByTagName("cat")[0].InnerText;
 
-                string aInfo = PElement.GetElementsByTagName("info")[0].InnerText;
-                item.Info= aInfo;
+                item.Info = appElement.GetElementsByTagName("info")[0].InnerText;
 
-                string aVersion = PElement.GetElementsByTagName("version")[0].InnerText;
-                item.Version = aVersion;
+                item.Version = appElement.GetElementsByTagName("version")[0].InnerText;
             
-                string aIcon = PElement.GetElementsByTagName("icon")[0].InnerText;
-                item.Icon = aIcon;
+                item.Icon = appElement.GetElementsByTagName("icon")[0].InnerText;
 
-                string aDl32 = PElement.GetElementsByTagName("down32")[0].InnerText;
-                item.DownloadLink32 = aDl32;
+                item.DownloadLink32 = appElement.GetElementsByTagName("down32")[0].InnerText;
 
-                string aDl64 = PElement.GetElementsByTagName("down64")[0].InnerText;
-                item.DownloadLink64 = aDl64;
+                item.DownloadLink64 = appElement.GetElementsByTagName("down64")[0].InnerText;
 
-                string aDlXP = PElement.GetElementsByTagName("downXP")[0].InnerText;
-                item.DownloadLinkXP = aDlXP;
+                item.DownloadLinkXP = appElement.GetElementsByTagName("downXP")[0].InnerText;
 
-                string aDl7 = PElement.GetElementsByTagName("down7")[0].InnerText;
-                item.DownloadLink7 = aDl7;
+                item.DownloadLink7 = appElement.GetElementsByTagName("down7")[0].InnerText;
 
-                string aScreens = PElement.GetElementsByTagName("screenshots")[0].InnerText;
-                item.Screenshots = aScreens;
+                item.Screenshots = appElement.GetElementsByTagName("screenshots")[0].InnerText;
 
-                string aHomepage = PElement.GetElementsByTagName("website")[0].InnerText;
-                item.Homepage = aHomepage;
+                item.Homepage = appElement.GetElementsByTagName("website")[0].InnerText;
 
-                string afileName32 = PElement.GetElementsByTagName("file_name32")[0].InnerText;
-                item.FileName32 = afileName32;
+                item.FileName32 = appElement.GetElementsByTagName("file_name32")[0].InnerText;
 
-                string afileName64 = PElement.GetElementsByTagName("file_name64")[0].InnerText;
-                item.FileName64 = afileName64;
+                item.FileName64 = appElement.GetElementsByTagName("file_name64")[0].InnerText;
 
-                string afileNameXP = PElement.GetElementsByTagName("file_nameXP")[0].InnerText;
-                item.FileNameXP = afileNameXP;
+                item.FileNameXP = appElement.GetElementsByTagName("file_nameXP")[0].InnerText;
 
-                string afileName7 = PElement.GetElementsByTagName("file_name7")[0].InnerText;
-                item.FileName7 = afileName7;
+                item.FileName7 = appElement.GetElementsByTagName("file_name7")[0].InnerText;
 
-                apps2.Add(item);
+                apps.Add(item);
             }
         }
 
 
-        private void loadXml_DoWork(object sender, DoWorkEventArgs e)
+        private void populateAppsWorker_DoWork(object sender, DoWorkEventArgs e)
         {
 
             PopulateApps();
@@ -234,7 +218,7 @@ namespace BradeZo.Windows
                 }
 
             LoadMySoftware();
-            loadXml.RunWorkerAsync();
+            populateAppsWorker.RunWorkerAsync();
         }
 
         private void CheckIfThereIsNewXml()
@@ -250,24 +234,24 @@ namespace BradeZo.Windows
 
             if (File.Exists(existFolderPath + @"\apps.xml"))
             {
-                FileInfo di = new FileInfo(existFolderPath + @"\apps.xml");
-                BradeZo.Properties.Settings.Default.xmlBytes = di.Length;
+                FileInfo xmlFile = new FileInfo(existFolderPath + @"\apps.xml");
+                BradeZo.Properties.Settings.Default.xmlBytes = xmlFile.Length;
 
                 if (BradeZo.Properties.Settings.Default.xmlBytes != bytes)
                 {
-                    Uri uir = new Uri("https://www.software.example/catalog/xmls/apps.xml");
-                    wc.DownloadFile(uir, existFolderPath + @"\apps.xml");
-                    mxlPath = existFolderPath + @"\apps.xml";
+                    Uri uri = new Uri("https://www.software.example/catalog/xmls/apps.xml");
+                    wc.DownloadFile(uri, existFolderPath + @"\apps.xml");
+                    xmlPath = existFolderPath + @"\apps.xml";
                 }
                 else
-                    mxlPath = (existFolderPath + @"\apps.xml");
+                    xmlPath = (existFolderPath + @"\apps.xml");
             }
 
             else
             {
-                Uri uir = new Uri("https://www.software.example/catalog/xmls/apps.xml");
-                wc.DownloadFile(uir, existFolderPath + @"\apps.xml");
-                mxlPath = existFolderPath + @"\apps.xml";
+                Uri uri = new Uri("https://www.software.example/catalog/xmls/apps.xml");
+                wc.DownloadFile(uri, existFolderPath + @"\apps.xml");
+                xmlPath = existFolderPath + @"\apps.xml";
             }
 
         }
@@ -286,25 +270,19 @@ namespace BradeZo.Windows
                 XmlDocument xDoc = new XmlDocument();
                 xDoc.Load(existFolderPath + @"\mysof.xml");
 
-                XmlNodeList PNodes = xDoc.GetElementsByTagName("app");
-                foreach (XmlNode PNode in PNodes)
+                XmlNodeList appNodes = xDoc.GetElementsByTagName("app");
+                foreach (XmlNode appNode in appNodes)
 
                 {
                     MySoftwareItem item = new MySoftwareItem(this);
-                    XmlElement PElement = (XmlElement)PNode;
+                    XmlElement appElement = (XmlElement)appNode;
                    
-                    string aName = PElement.GetElementsByTagName("name")[0].InnerText;
-                    item.ProgramName = aName;
-                    string aInfo = PElement.GetElementsByTagName("info")[0].InnerText;
-                    item.Info = aInfo;
-                    string aDl = PElement.GetElementsByTagName("download")[0].InnerText;
-                    item.DownloadLink = aDl;
-                    string aHomepage = PElement.GetElementsByTagName("homepage")[0].InnerText;
-                    item.Homepage = aHomepage;
-                    string aVersion = PElement.GetElementsByTagName("version")[0].InnerText;
-                    item.Version = aVersion;
-                    string aIcon = PElement.GetElementsByTagName("icon")[0].InnerText;
-                    item.ImgI = aIcon;
+                    item.ProgramName = appElement.GetElementsByTagName("name")[0].InnerText;
+                    item.Info = appElement.GetElementsByTagName("info")[0].InnerText;
+                    item.DownloadLink = appElement.GetElementsByTagName("download")[0].InnerText;
+                    item.Homepage = appElement.GetElementsByTagName("homepage")[0].InnerText;
+                    item.Version = appElement.GetElementsByTagName("version")[0].InnerText;
+                    item.Icon = appElement.GetElementsByTagName("icon")[0].InnerText;
               
 
                     listMy.Add(item);
@@ -342,7 +320,7 @@ namespace BradeZo.Windows
             XElement rootElement;
 
             rootElement = XElement.Load(existFolderPath + @"\mysof.xml");
-            XElement appElement = new XElement("app", new XElement("name", m.ProgramName), new XElement("info", m.Info), new XElement("download", m.DownloadLink),new XElement("homepage", m.Homepage), new XElement("version", m.Version), new XElement("icon",m.ImgI));
+            XElement appElement = new XElement("app", new XElement("name", m.ProgramName), new XElement("info", m.Info), new XElement("download", m.DownloadLink),new XElement("homepage", m.Homepage), new XElement("version", m.Version), new XElement("icon",m.Icon));
            
 
 
@@ -362,8 +340,8 @@ namespace BradeZo.Windows
             var q = from x in xDoc.Root.Elements("app")
                     where x.Element("name").Value == name
                     select x;
-            XElement decision = q.FirstOrDefault();
-            decision.Remove();
+            XElement app = q.FirstOrDefault();
+            app.Remove();
             xDoc.Save(existFolderPath + @"\mysof.xml");
 
             myGrid.Children.Clear();
@@ -389,7 +367,7 @@ namespace BradeZo.Windows
                 a.SetElementValue("download", m.DownloadLink);
                 a.SetElementValue("homepage", m.Homepage);
                 a.SetElementValue("version", m.Version);
-                a.SetElementValue("icon", m.ImgI);
+                a.SetElementValue("icon", m.Icon);
             }
             xelement.Save(existFolderPath + @"\mysof.xml");
         }
@@ -439,9 +417,9 @@ namespace BradeZo.Windows
         public List<String> GetAppsDB()
         {
             List<String> list = new List<string>();
-            for (int i = 0; i < apps2.Count; i++)
+            for (int i = 0; i < apps.Count; i++)
             {
-                list.Add(apps2[i].Name1);
+                list.Add(apps[i].ProgramName);
             }
 
             return list;
