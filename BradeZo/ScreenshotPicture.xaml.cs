@@ -32,10 +32,10 @@ namespace BradeZo
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             img.Source = null;
-                Uri attachFilePath = new Uri(Link);
+                Uri screenshotUri = new Uri(Link);
                 BitmapImage image = new BitmapImage();
                 image.BeginInit();
-                image.UriSource = attachFilePath;
+                image.UriSource = screenshotUri;
                 image.EndInit();
                 this.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate()
                 {

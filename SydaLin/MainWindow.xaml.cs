@@ -40,7 +40,7 @@ namespace SydaLin
 
             // Attach to events of the FileDownloader
             downloader.StateChanged += new EventHandler(downloader_StateChanged);
-            downloader.CalculatingFileSize += new FileDownloader.CalculatingFileSizeEventHandler(downloader_CalculationFileSize);
+            downloader.CalculatingFileSize += new FileDownloader.CalculatingFileSizeEventHandler(downloader_CalculatingFileSize);
             downloader.ProgressChanged += new EventHandler(downloader_ProgressChanged);
             downloader.FileDownloadAttempting += new EventHandler(downloader_FileDownloadAttempting);
             downloader.FileDownloadStarted += new EventHandler(downloader_FileDownloadStarted);
@@ -162,7 +162,7 @@ namespace SydaLin
         /// <summary>
         /// Fired when the FileDownloader will check the sizes of the file to download (once the SupportsProgress boolean is true)
         /// </summary>
-        private void downloader_CalculationFileSize(object sender, int fileNr)
+        private void downloader_CalculatingFileSize(object sender, int fileNr)
         {
             txtStatus.Text = string.Format("Calculating file sizes(file {0} of {1})...", fileNr, downloader.Files.Count);
         }

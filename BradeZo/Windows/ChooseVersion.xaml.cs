@@ -15,9 +15,9 @@ namespace BradeZo.Windows
         
         private string downloadLink7 = "";
         
-        private string filenarme32;
+        private string fileName32;
         
-        private string filename64;
+        private string fileName64;
         
         private string fileNameXP;
         
@@ -62,27 +62,27 @@ namespace BradeZo.Windows
             }
         }
         
-        public string Filenarme32
+        public string FileName32
         {
             get
             {
-                return this.filenarme32;
+                return this.fileName32;
             }
             set
             {
-                this.filenarme32 = value;
+                this.fileName32 = value;
             }
         }
         
-        public string Filename64
+        public string FileName64
         {
             get
             {
-                return this.filename64;
+                return this.fileName64;
             }
             set
             {
-                this.filename64 = value;
+                this.fileName64 = value;
             }
         }
         
@@ -143,25 +143,19 @@ namespace BradeZo.Windows
         {
             Downloader Dw = new Downloader();
             
-            bool? checkedRBBool = this._32bit_version.IsChecked;
-            
-            if (checkedRBBool.Value)
+            if (this._32bit_version.IsChecked.Value)
             {
                 Dw.Link = Down32;
-                Dw.Filename = Filenarme32;
+                Dw.Filename = FileName32;
             }
             
-            bool? checkedRBBool2 = this._64bit_version.IsChecked;
-            
-            if (checkedRBBool2.Value)
+            if (this._64bit_version.IsChecked.Value)
             {
                 Dw.Link = Down64;
-                Dw.Filename = Filename64;
+                Dw.Filename = FileName64;
             }
             
-            bool? checkedRBBoolXp = this.rbXP.IsChecked;
-            
-            if (checkedRBBoolXp.Value)
+            if (this.rbXP.IsChecked.Value)
             {
                 Dw.Link = DownloadLinkXP;
                 Dw.Filename = FileNameXP;

@@ -39,7 +39,7 @@ namespace BradeZo.Windows
             this.Close();
         }
 
-        FileDownloader downloader2 = new FileDownloader(true);
+        FileDownloader downloader = new FileDownloader(true);
         
         internal System.Windows.Controls.TextBox txtUrl;
         
@@ -96,20 +96,20 @@ namespace BradeZo.Windows
         {
             InitializeComponent();
 
-            downloader2.StateChanged += new EventHandler(downloader_StateChanged);
-            downloader2.CalculatingFileSize += new FileDownloader.CalculatingFileSizeEventHandler(downloader_CalculationFileSize);
-            downloader2.ProgressChanged += new EventHandler(downloader_ProgressChanged);
-            downloader2.FileDownloadAttempting += new EventHandler(downloader_FileDownloadAttempting);
-            downloader2.FileDownloadStarted += new EventHandler(downloader_FileDownloadStarted);
-            downloader2.Completed += new EventHandler(downloader_Completed);
-            downloader2.CancelRequested += new EventHandler(downloader_CancelRequested);
-            downloader2.DeletingFilesAfterCancel += new EventHandler(downloader_DeletingFilesAfterCancel);
-            downloader2.Canceled += new EventHandler(downloader_Canceled);
+            downloader.StateChanged += new EventHandler(downloader_StateChanged);
+            downloader.CalculatingFileSize += new FileDownloader.CalculatingFileSizeEventHandler(downloader_CalculatingFileSize);
+            downloader.ProgressChanged += new EventHandler(downloader_ProgressChanged);
+            downloader.FileDownloadAttempting += new EventHandler(downloader_FileDownloadAttempting);
+            downloader.FileDownloadStarted += new EventHandler(downloader_FileDownloadStarted);
+            downloader.Completed += new EventHandler(downloader_Completed);
+            downloader.CancelRequested += new EventHandler(downloader_CancelRequested);
+            downloader.DeletingFilesAfterCancel += new EventHandler(downloader_DeletingFilesAfterCancel);
+            downloader.Canceled += new EventHandler(downloader_Canceled);
         }
 
         void downloader_Completed(object sender, EventArgs e)
         {
-            txtStatus.Text = string.Format("Download complete, downloaded {0} files.", downloader2.Files.Count);
+            txtStatus.Text = string.Format("Download complete, downloaded {0} files.", downloader.Files.Count);
             txtFileProgress.Text = "-";
             txtFileSize.Text = "-";
             txtSaveTo.Text = "-";
@@ -121,35 +121,35 @@ namespace BradeZo.Windows
 
         void downloader_StateChanged(object sender, EventArgs e)
         {
-            btnDownload.IsEnabled = downloader2.CanStart;
-            btnCancel.IsEnabled = downloader2.CanStop;
-            btnBack.IsEnabled = downloader2.CanStart;
-            btnResume.IsEnabled = downloader2.CanResume;
-            btnPause.IsEnabled = downloader2.CanPause;
-            txtUrl.IsReadOnly = downloader2.IsBusy;
+            btnDownload.IsEnabled = downloader.CanStart;
+            btnCancel.IsEnabled = downloader.CanStop;
+            btnBack.IsEnabled = downloader.CanStart;
+            btnResume.IsEnabled = downloader.CanResume;
+            btnPause.IsEnabled = downloader.CanPause;
+            txtUrl.IsReadOnly = downloader.IsBusy;
         }
 
         void downloader_ProgressChanged(object sender, EventArgs e)
         {
             Dispatcher.BeginInvoke(DispatcherPriority.Background, (Action)delegate
             {               
-                fileProgress.Value = downloader2.TotalPercentage();
+                fileProgress.Value = downloader.TotalPercentage();
             });
         }
 
         void downloader_FileDownloadStarted(object sender, EventArgs e)
         {
-            txtStatus.Text = string.Format("Downloading {0}", downloader2.CurrentFile.Path);
-            txtFileSize.Text = string.Format("File size: {0}", FileDownloader.FormatSizeBinary(downloader2.CurrentFileSize));
-            txtSaveTo.Text = string.Format("Saving to {0}\\{1}", downloader2.LocalDirectory, downloader2.CurrentFile.Name);
+            txtStatus.Text = string.Format("Downloading {0}", downloader.CurrentFile.Path);
+            txtFileSize.Text = string.Format("File size: {0}", FileDownloader.FormatSizeBinary(downloader.CurrentFileSize));
+            txtSaveTo.Text = string.Format("Saving to {0}\\{1}", downloader.LocalDirectory, downloader.CurrentFile.Name);
         }
 
         void downloader_FileDownloadAttempting(object sender, EventArgs e)
         {
-            txtStatus.Text = string.Format("Preparing {0}", downloader2.CurrentFile.Path);
+            txtStatus.Text = string.Format("Preparing {0}", downloader.CurrentFile.Path);
         }
 
-        void downloader_CalculationFileSize(object sender, int fileNr)
+        void downloader_CalculatingFileSize(object sender, int fileNr)
         {
             txtStatus.Text = string.Format("Calculating file size - file {0}", fileNr);
         }
@@ -180,7 +180,7 @@ namespace BradeZo.Windows
 
         private void AsyncInstall(object data)
         {
-            ProcessStartInfo psi = new ProcessStartInfo(downloader2.LocalDirectory.ToString() + "\\" + downloader2.CurrentFile.Name.ToString());
+            ProcessStartInfo psi = new ProcessStartInfo(downloader.LocalDirectory + "\\" + downloader.CurrentFile.Name);
             psi.Arguments = string.Format("{0} {1}", psi.Arguments, Filename);
 
             installProcess = new Process();
@@ -209,22 +209,22 @@ namespace BradeZo.Windows
         private void btnDownload_Click(object sender, RoutedEventArgs e)
         {
 
-            if (Properties.Settings.Default["downloadFolder"].ToString() == string.Empty)
+            if (Properties.Settings.Default.downloadFolder == string.Empty)
             {
                 System.Windows.Forms.FolderBrowserDialog fbd = new System.Windows.Forms.FolderBrowserDialog();
                 System.Windows.Forms.DialogResult result = fbd.ShowDialog();
 
                 if (result == System.Windows.Forms.DialogResult.OK) {
-                    Properties.Settings.Default["downloadFolder"] = fbd.SelectedPath;
+                    Properties.Settings.Default.downloadFolder = fbd.SelectedPath;
                     BradeZo.Properties.Settings.Default.Save();
                 }
                 fbd.Dispose();
             }
 
-            downloader2.LocalDirectory = Properties.Settings.Default["downloadFolder"].ToString();
-            downloader2.Files.Clear();
-            downloader2.Files.Add(new FileDownloader.FileInfo(txtUrl.Text));
-            downloader2.Start();
+            downloader.LocalDirectory = Properties.Settings.Default.downloadFolder;
+            downloader.Files.Clear();
+            downloader.Files.Add(new FileDownloader.FileInfo(txtUrl.Text));
+            downloader.Start();
             btnCancel.IsEnabled = true;
             btnPause.IsEnabled = true;
             btnResume.IsEnabled = false;
@@ -232,12 +232,12 @@ namespace BradeZo.Windows
 
         void btnState_Click(object sender, RoutedEventArgs e)
         {
-            downloader2.Pause();
+            downloader.Pause();
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
-            downloader2.Stop();
+            downloader.Stop();
         }
 
         private void btnBack_Click(object sender, RoutedEventArgs e)
@@ -255,11 +255,11 @@ namespace BradeZo.Windows
 
         private void btnPause_Click(object sender, RoutedEventArgs e)
         {
-            downloader2.Pause();
+            downloader.Pause();
         }
         
         private void btnResume_Click(object sender, RoutedEventArgs e)  {
-                downloader2.Resume();
+                downloader.Resume();
         }
         
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -15,7 +15,7 @@ namespace BradeZo.Windows
         }
         private void Window_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            txtFolder.Text = Properties.Settings.Default["downloadFolder"].ToString();
+            txtFolder.Text = Properties.Settings.Default.downloadFolder;
         }
         private void Button_Click(object sender, System.Windows.RoutedEventArgs e)
         {
@@ -23,7 +23,7 @@ namespace BradeZo.Windows
             System.Windows.Forms.DialogResult result = fbd.ShowDialog();
 
             if (result == System.Windows.Forms.DialogResult.OK) {
-                Properties.Settings.Default["downloadFolder"] = fbd.SelectedPath;
+                Properties.Settings.Default.downloadFolder = fbd.SelectedPath;
                 txtFolder.Text = fbd.SelectedPath;
             }
             fbd.Dispose();
